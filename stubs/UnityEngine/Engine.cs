@@ -20,11 +20,11 @@ namespace UnityEngine {
                 behaviour.bStarted = true;
                 behaviour.Send("Start");
             }
-            foreach (MonoBehaviour behaviour in behaviours) {
-                behaviour.Send("Update");
-            }
             foreach (Component component in objects.SelectMany(go => go.components).ToList()) {
                 component.Tick(deltaTime);
+            }
+            foreach (MonoBehaviour behaviour in behaviours) {
+                behaviour.Send("Update");
             }
             Time.now += deltaTime;
             foreach (var invoke in invokes.Where(i => i.due <= Time.now + 1e-4).ToList()) {
