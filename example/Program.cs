@@ -43,7 +43,7 @@ public static class Program {
         } else if (command == "axis" && words.Length == 3 && TryParse(words[2], out float value)) {
             Input.SetAxis(words[1], value);
         } else if (command == "wait" && words.Length == 2 && TryParse(words[1], out float seconds)) {
-            for (int i = 0; i < Math.Round(seconds / frameTime); i++) {
+            for (int frames = (int)Math.Round(seconds / frameTime); frames > 0; frames--) {
                 Engine.Frame(frameTime);
             }
         } else if (command == "show" && words.Length == 1) {

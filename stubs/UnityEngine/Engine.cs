@@ -15,12 +15,13 @@ namespace UnityEngine {
         public static void Frame(float deltaTime) {
             Time.deltaTime = deltaTime;
             Input.NextFrame();
-            List<MonoBehaviour> behaviours = objects.SelectMany(go => go.components).OfType<MonoBehaviour>().ToList();
+            List<Component> components = objects.SelectMany(go => go.components).ToList();
+            List<MonoBehaviour> behaviours = components.OfType<MonoBehaviour>().ToList();
             foreach (MonoBehaviour behaviour in behaviours.Where(b => !b.bStarted)) {
                 behaviour.bStarted = true;
                 behaviour.Send("Start");
             }
-            foreach (Component component in objects.SelectMany(go => go.components).ToList()) {
+            foreach (Component component in components) {
                 component.Tick(deltaTime);
             }
             foreach (MonoBehaviour behaviour in behaviours) {
@@ -34,9 +35,6 @@ namespace UnityEngine {
                 }
             }
             Physics();
-            if (pendingScene != null) {
-                destroyed.UnionWith(objects);
-            }
             foreach (GameObject go in objects) {
                 go.bDestroyed = IsDestroyed(go);
             }
