@@ -16,7 +16,7 @@ public class GameTests {
         Input.ResetInputAxes();
         GameController.ResetGame();
         GameController.bCanRestartNewRound = false;
-        GameConstants.NumPlayers = 2;
+        MainMenuController.activePlayers = new[] { true, true, false, false };
     }
 
     static void Play(params string[] commands) {
@@ -60,6 +60,13 @@ public class GameTests {
         Play("press Joystick2Button5", "wait 0.1", "press Joystick2Button7", "wait 0.1");
         Assert.Equal("Game", SceneManager.activeScene);
         Assert.Equal(new[] { "Player1", "Player2" }, GameObject.FindGameObjectsWithTag("Player").Select(go => go.name));
+    }
+
+    [Fact]
+    public void OnlyTheJoinedPlayersPlayAndShowInTheScores() {
+        SceneManager.LoadScene("MainMenu");
+        Play("press Joystick1Button4", "press Joystick3Button4", "wait 0.1", "press Joystick1Button7", "wait 0.9", "axis VerticalShoot -1", "press Joystick1Button5", "wait 0.5");
+        Assert.Contains("Player 1</color>: 1\n<color=#00ff00ff>Player 3</color>: 0\n\n", HudText);
     }
 
     [Fact]

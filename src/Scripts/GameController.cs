@@ -73,12 +73,16 @@ public class GameController : MonoBehaviour {
         text += "\n\n\n";
 
         text += "Scores:\n";
-        text += "<color=#00ffffff>Player 1</color>: " + GameConstants.PlayerScores[0] + "\n";
-        text += "<color=#ff00ffff>Player 2</color>: " + GameConstants.PlayerScores[1] + "\n";
-        if (GameConstants.NumPlayers > 2) {
+        if (MainMenuController.activePlayers[0]) {
+            text += "<color=#00ffffff>Player 1</color>: " + GameConstants.PlayerScores[0] + "\n";
+        }
+        if (MainMenuController.activePlayers[1]) {
+            text += "<color=#ff00ffff>Player 2</color>: " + GameConstants.PlayerScores[1] + "\n";
+        }
+        if (MainMenuController.activePlayers[2]) {
             text += "<color=#00ff00ff>Player 3</color>: " + GameConstants.PlayerScores[2] + "\n";
         }
-        if (GameConstants.NumPlayers > 3) {
+        if (MainMenuController.activePlayers[3]) {
             text += "<color=#ffff00ff>Player 4</color>: " + GameConstants.PlayerScores[3] + "\n";
         }
         text += "\n\n";

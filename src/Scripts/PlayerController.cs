@@ -72,7 +72,7 @@ public class PlayerController : MonoBehaviour {
             GetComponent<SpriteRenderer>().color = color;
         }
 
-        if (playerNum > GameConstants.NumPlayers) {
+        if (!bIsInMainMenu && !MainMenuController.activePlayers[playerNum - 1]) {
             Destroy(this.gameObject);
         }
     }
