@@ -89,8 +89,8 @@ public class GameController : MonoBehaviour {
 
         text += "Press Start to Continue.";
 
-        GameObject text1 = GameObject.FindGameObjectWithTag("Text");
-        text1.GetComponent<Text>().text = text;
+        GameObject hudText = GameObject.FindGameObjectWithTag("Text");
+        hudText.GetComponent<Text>().text = text;
     }
 
     void CheckForRoundRestart() {
