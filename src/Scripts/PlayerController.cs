@@ -98,7 +98,7 @@ public class PlayerController : MonoBehaviour {
         float xVal = Input.GetAxis(axisShootH);
         float yVal = Input.GetAxis(axisShootV);
         float angle = 0;
-        if ((xVal) == 0) {
+        if (xVal == 0) {
             if (yVal > 0) angle = 90;
             else if (yVal < 0) angle = -90;
         } else {
