@@ -3,8 +3,7 @@ using UnityEngine;
 public class LightController : MonoBehaviour {
 
     void Start() {
-        Color color = GetComponent<SpriteRenderer>().color;
-        color = transform.parent.GetComponent<SpriteRenderer>().color;
+        Color color = transform.parent.GetComponent<SpriteRenderer>().color;
         color.a = color.a * 0.5f;
         GetComponent<SpriteRenderer>().color = color;
     }
